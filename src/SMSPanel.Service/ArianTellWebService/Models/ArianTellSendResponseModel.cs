@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SMSPanel.ArianTellWebService.Models
+{
+    public class ArianTellSendResponseModel : ArianTellResponseModel
+    {
+        public List<string> data { get; set; }
+    }
+}
