@@ -17,11 +17,11 @@ namespace SMSPanel.ArianTellWebService
         private readonly string _password;
         #endregion
 
-        const    string baseUrl = "https://smsapi.ariantel.ir";
-        const    string accessTokenUrl = baseUrl + "/connect/token";
-        const    string manyToManySendUrl = baseUrl + "/api/message/P2PBulk?returnLongId=true";
-        const    string bulkSendUrl = baseUrl + "/api/message/bulk?returnLongId=true";
-        const    string getUserInfo = baseUrl + "/api/user/userinfo";
+        static readonly string baseUrl = Environment.GetEnvironmentVariable("ARIANTELL_BASE_URL") ?? "https://smsapi.ariantel.ir";
+        static readonly string accessTokenUrl = baseUrl + "/connect/token";
+        static readonly string manyToManySendUrl = baseUrl + "/api/message/P2PBulk?returnLongId=true";
+        static readonly string bulkSendUrl = baseUrl + "/api/message/bulk?returnLongId=true";
+        static readonly string getUserInfo = baseUrl + "/api/user/userinfo";
 
         public ArianTellSmsManager(string userName, string password)
         {
