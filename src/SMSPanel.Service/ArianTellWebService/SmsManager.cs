@@ -38,7 +38,7 @@ namespace SMSPanel.ArianTellWebService
             {
                 string token = String.Empty;
 
-                RestClient restClient = GetRestClient(accessTokuenUrl: accessTokenUrl);
+                RestClient restClient = GetRestClient(url: accessTokenUrl);
 
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
@@ -74,7 +74,7 @@ namespace SMSPanel.ArianTellWebService
             {
                 ArianTellSendResponseModel sendResponseModel = new ArianTellSendResponseModel();
 
-                RestClient restClient = GetRestClient(accessTokuenUrl: bulkSendUrl);
+                RestClient restClient = GetRestClient(url: bulkSendUrl);
 
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer " + apiToken);
@@ -113,7 +113,7 @@ namespace SMSPanel.ArianTellWebService
             {
                 ArianTellSendResponseModel sendResponseModel = new ArianTellSendResponseModel();
 
-                RestClient restClient = GetRestClient(accessTokuenUrl: manyToManySendUrl);
+                RestClient restClient = GetRestClient(url: manyToManySendUrl);
 
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer " + apiToken);
@@ -149,7 +149,7 @@ namespace SMSPanel.ArianTellWebService
         {
             decimal credit = 0;
             
-                RestClient restClient = GetRestClient(accessTokuenUrl: getUserInfo);
+                RestClient restClient = GetRestClient(url: getUserInfo);
 
                 var request = new RestRequest(Method.GET);
                 request.AddHeader("Authorization", "Bearer " + apiToken);
@@ -172,9 +172,9 @@ namespace SMSPanel.ArianTellWebService
 
         #region Auxiliary Methods
 
-        private RestClient GetRestClient(string accessTokuenUrl)
+        private RestClient GetRestClient(string url)
         {
-            RestClient proxyClient = new RestClient(accessTokuenUrl);
+            RestClient proxyClient = new RestClient(url);
             proxyClient.Timeout = -1;
             return proxyClient;
         }
