@@ -174,9 +174,9 @@ namespace SMSPanel.ArianTellWebService
 
         private RestClient GetRestClient(string url)
         {
-            RestClient proxyClient = new RestClient(url);
-            proxyClient.Timeout = -1;
-            return proxyClient;
+            RestClient restClient = new RestClient(url);
+            restClient.Timeout = -1;
+            return restClient;
         }
 
         #endregion
