@@ -21,7 +21,7 @@ namespace SMSPanel.ArianTellWebService
         static readonly string accessTokenUrl = baseUrl + "/connect/token";
         static readonly string manyToManySendUrl = baseUrl + "/api/message/P2PBulk?returnLongId=true";
         static readonly string bulkSendUrl = baseUrl + "/api/message/bulk?returnLongId=true";
-        static readonly string getUserInfo = baseUrl + "/api/user/userinfo";
+        static readonly string userInfoUrl = baseUrl + "/api/user/userinfo";
 
         public ArianTellSmsManager(string userName, string password)
         {
@@ -149,7 +149,7 @@ namespace SMSPanel.ArianTellWebService
         {
             decimal credit = 0;
             
-                RestClient restClient = GetRestClient(url: getUserInfo);
+                RestClient restClient = GetRestClient(url: userInfoUrl);
 
                 var request = new RestRequest(Method.GET);
                 request.AddHeader("Authorization", "Bearer " + apiToken);
